@@ -21,6 +21,7 @@ public class MainMenuManager : MonoBehaviour
         // Only 30, 60 and 144 match a toggle. Any other saved value leaves all three toggles as
         // they are.
         selectedFPS = PlayerPrefs.GetInt("fpsCap", 60);
+        Application.targetFrameRate = selectedFPS;
 
         switch (selectedFPS)
         {
@@ -109,11 +110,12 @@ public class MainMenuManager : MonoBehaviour
 
     public void ChangeFPS(int fps)
     {
-        // The cap is saved only when it changes. This method does not set the frame rate itself.
+        // The cap is saved and applied only when it changes.
         if (fps != selectedFPS)
         {
             selectedFPS = fps;
             PlayerPrefs.SetInt("fpsCap", selectedFPS);
+            Application.targetFrameRate = selectedFPS;
         }
     }
 }

@@ -153,6 +153,7 @@ public class PauseManager : MonoBehaviour
         {
             selectedFPS = fps;
             PlayerPrefs.SetInt("fpsCap", selectedFPS);
+            Application.targetFrameRate = selectedFPS;
         }
     }
     public void ResetSoulCoins()
@@ -220,7 +221,7 @@ public class PauseManager : MonoBehaviour
         // Range
         while (int.Parse(txtRangeUpgradeCount.text.Trim('+')) > 1)
         {
-            txtRangePrice.text = (int.Parse(txtRangePrice.text) - 10000).ToString();
+            txtRangePrice.text = (int.Parse(txtRangePrice.text) - 100000).ToString();
             txtSoulCoins.text = (int.Parse(txtSoulCoins.text) + int.Parse(txtRangePrice.text)).ToString();
             txtRangeUpgradeCount.text = "+" + (PlayerState.swordRadius - (float)1);
             PlayerState.soulCoins = int.Parse(txtSoulCoins.text);

@@ -11,12 +11,12 @@ public class ShopKeeperScript : MonoBehaviour
     
     private void Update()
     {
-        // Opening the shop disables the player's PlayerInput, and this script never enables it
-        // again.
+        // Opening the shop disables the player's playerController, and this script never enables
+        // it again.
         if (isTrigger && Input.GetKeyDown(KeyCode.F))
         {
             shopUI.SetActive(true);
-            player.GetComponent<PlayerInput>().enabled = false;
+            player.GetComponent<playerController>().enabled = false;
         }
     }
 

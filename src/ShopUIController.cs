@@ -23,7 +23,7 @@ public class ShopUIController : MonoBehaviour
     public void LeaveShop()
     {
         shopUI.SetActive(false);
-        player.GetComponentInChildren<PlayerInput>().enabled = true;
+        player.GetComponentInChildren<playerController>().enabled = true;
     }
 
     public void BtnRight()

@@ -49,7 +49,7 @@ public class playerController : MonoBehaviour
 
         fire = playerControls.Player.Fire;
         fire.Enable();
-        // Each fire press goes straight to WeaponParent.Attack.
+        // Each fire press goes to the active weapon's Attack.
         fire.performed += Fire;
     }
 
@@ -74,13 +74,14 @@ public class playerController : MonoBehaviour
 
 
         weaponParent.PointerPosition = mousePlayerPosition;
+        bowParent.PointerPosition = mousePlayerPosition;
     }
 
 
     private void FixedUpdate()
     {
         // Velocity is set on every physics step, which replaces any velocity left by other forces.
-        rb.velocity = new Vector2(moveDirection.x * moveSpeed, moveDirection.y * moveSpeed);
+        rb.velocity = new Vector2(moveDirection.x * PlayerState.maxSpeed, moveDirection.y * PlayerState.maxSpeed);
         if ((moveDirection.x != 0) || (moveDirection.y != 0))
             animator.SetBool("isMoving", true);
         else
@@ -104,7 +105,10 @@ public class playerController : MonoBehaviour
 
     private void Fire(InputAction.CallbackContext context)
     {
-        weaponParent.Attack();
+        if (bowParent.gameObject.activeInHierarchy)
+            bowParent.Attack();
+        else
+            weaponParent.Attack();
     }
 
 }
