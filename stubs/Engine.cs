@@ -24,7 +24,7 @@ namespace UnityEngine
         /// <summary>What the game logged since the host last took it.</summary>
         public static readonly List<string> Log = new List<string>();
         public static string SceneName { get; private set; }
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
 
         internal static IEnumerable<GameObject> ActiveObjects() => objects.Where(g => g.activeInHierarchy).ToList();
 
