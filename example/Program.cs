@@ -21,7 +21,10 @@ public static class Program
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            Console.WriteLine(Run(line));
+            string output;
+            try { output = Run(line); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException) { output = e.Message; }
+            if (output != "") Console.WriteLine(output);
         }
     }
 
@@ -82,7 +85,7 @@ public static class Program
                 return "commands: click NAME, hold NAME SECONDS, hover NAME, slide NAME VALUE, key KEY [SECONDS], aim X Y, wait SECONDS, show, map, quit";
         }
         Engine.Frame();
-        return (words[0] == "show" ? Show() : words[0] == "map" ? Map() : "") + Report(scene);
+        return ((words[0] == "show" ? Show() : words[0] == "map" ? Map() : "") + Report(scene)).TrimEnd();
     }
 
     static void Pointer<T>(GameObject target, Action<T> handle)

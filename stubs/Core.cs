@@ -43,7 +43,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Engine.Log.Add(message?.ToString());
         public static void LogError(object message) => Engine.Log.Add("Error: " + message);
     }
 

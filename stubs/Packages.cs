@@ -57,17 +57,12 @@ namespace UnityEngine.InputSystem
         readonly List<KeyCode> keys = new List<KeyCode>();
         readonly Dictionary<string, KeyCode> parts = new Dictionary<string, KeyCode>();
 
-        public struct CallbackContext
-        {
-            public InputAction action;
-        }
+        public struct CallbackContext { }
 
-        public string name { get; }
         public event Action<CallbackContext> performed;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
-            this.name = name;
             this.type = type;
             if (binding != null) keys.Add(Key(binding));
         }
@@ -99,7 +94,7 @@ namespace UnityEngine.InputSystem
         {
             foreach (InputAction action in enabledActions.ToList())
                 if (action.type == InputActionType.Button && action.keys.Any(Input.GetKeyDown) && enabledActions.Contains(action))
-                    Engine.Safely(() => action.performed?.Invoke(new CallbackContext { action = action }));
+                    Engine.Safely(() => action.performed?.Invoke(new CallbackContext()));
         }
     }
 }
@@ -111,7 +106,6 @@ namespace Cinemachine
     public class CinemachineBasicMultiChannelPerlin : CinemachineComponentBase
     {
         public float m_AmplitudeGain;
-        public float m_FrequencyGain = 1f;
     }
 
     /// <summary>Holds its pipeline's components; it renders nothing.</summary>
