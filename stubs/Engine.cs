@@ -232,7 +232,8 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: input, Start and Update, coroutines and animation, fixed steps with the
-        /// physics, then destroys and a pending scene load.
+        /// physics, then a pending scene load and the destroys (so that one asked for in Awake
+        /// comes before Start).
         /// </summary>
         public static void Frame()
         {
@@ -264,10 +265,10 @@ namespace UnityEngine
                 Physics2D.Simulate(Time.fixedDeltaTime);
             }
 
+            LoadPending();
             foreach ((Object target, float time) in destroys.ToList())
                 if (time <= Time.time) { destroys.Remove((target, time)); DestroyNow(target); }
             objects.RemoveAll(g => g.destroyed);
-            LoadPending();
         }
 
         static void LoadPending()

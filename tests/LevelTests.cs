@@ -172,7 +172,8 @@ public class LevelTests
         Play.Open(2);
         Play.Run("key L");
         Assert.Equal(10f, Play.Get<Slider>("LevelBar").value);
-        for (int i = 0; i < 9; i++) Play.Run("key L");
+        // The bar clamps at its max, so 95 + 10 still fills it exactly.
+        Play.Run("slide LevelBar 95", "key L");
         Assert.True(Play.Active("LevelUp") && PlayerState.isPaused && Time.timeScale == 0);
         Assert.Equal(("Level 1", 1, 120f, 0f), (Play.Text("LevelText"), PlayerState.LevelPlayer, Play.Get<Slider>("LevelBar").maxValue, Play.Get<Slider>("LevelBar").value));
         PowerUp card = Play.Get<AddValuesToFrame>("Card1").powerUp;
