@@ -98,7 +98,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         const float PixelsPerUnit = 100f;
-        public static Camera main => Engine.ActiveObjects().Where(g => g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => Engine.ActiveComponents<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
         public Vector3 ScreenToWorldPoint(Vector3 p) => new Vector3(transform.position.x + (p.x - Screen.width / 2f) / PixelsPerUnit, transform.position.y + (p.y - Screen.height / 2f) / PixelsPerUnit, 0);
         public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3((p.x - transform.position.x) * PixelsPerUnit + Screen.width / 2f, (p.y - transform.position.y) * PixelsPerUnit + Screen.height / 2f, 0);
     }

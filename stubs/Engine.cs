@@ -27,6 +27,7 @@ namespace UnityEngine
         public static bool QuitRequested { get; set; }
 
         internal static IEnumerable<GameObject> ActiveObjects() => objects.Where(g => g.activeInHierarchy).ToList();
+        internal static List<T> ActiveComponents<T>() => ActiveObjects().SelectMany(g => g.components).OfType<T>().ToList();
 
         /// <summary>Adds a scene to the build list; its index is the order of adding.</summary>
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
@@ -245,7 +246,7 @@ namespace UnityEngine
             Input.BeginFrame();
             InputSystem.InputAction.FirePerformed();
 
-            List<MonoBehaviour> behaviours = ActiveObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> behaviours = ActiveComponents<MonoBehaviour>();
             foreach (MonoBehaviour b in behaviours)
                 if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; Call(b, "Start"); }
             foreach (MonoBehaviour b in behaviours)
@@ -254,13 +255,13 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToList())
                 if (!c.done && Time.frameCount >= c.resumeFrame && Time.time >= c.resumeTime) Step(c);
             coroutines.RemoveAll(c => c.done);
-            foreach (Animator animator in ActiveObjects().SelectMany(g => g.components).OfType<Animator>().ToList()) animator.Advance(Time.deltaTime);
+            foreach (Animator animator in ActiveComponents<Animator>()) animator.Advance(Time.deltaTime);
 
             fixedTime += Time.deltaTime;
             while (fixedTime >= Time.fixedDeltaTime - 1e-6f)
             {
                 fixedTime -= Time.fixedDeltaTime;
-                foreach (MonoBehaviour b in ActiveObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+                foreach (MonoBehaviour b in ActiveComponents<MonoBehaviour>())
                     if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "FixedUpdate");
                 Physics2D.Simulate(Time.fixedDeltaTime);
             }

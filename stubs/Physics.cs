@@ -33,14 +33,14 @@ namespace UnityEngine
     {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders() => Engine.ActiveObjects().SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
+        static List<Collider2D> Colliders() => Engine.ActiveComponents<Collider2D>().Where(c => c.enabled).ToList();
         static bool Overlap(Collider2D a, Vector3 center, float radius) => Vector3.Distance(a.transform.position, center) < a.size + radius;
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Colliders().Where(c => Overlap(c, point, radius)).ToArray();
 
         internal static void Simulate(float step)
         {
-            foreach (Rigidbody2D body in Engine.ActiveObjects().SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Engine.ActiveComponents<Rigidbody2D>())
                 body.transform.position += (Vector3)(body.velocity * step);
 
             List<Collider2D> colliders = Colliders();
