@@ -22,8 +22,8 @@ public class DifficultyUI : MonoBehaviour
     private float initialDelay = 0.5f;
     private float repeatRate = 0.1f;
     /// <summary>
-    /// repeatRate is one field shared by all six coroutines and is never reset. Each repeat
-    /// shortens every later wait, on any button: 0.02, 0.004, 0.0008 s.
+    /// Each hold starts from repeatRate, and each repeat shortens its next wait: 0.02, 0.004,
+    /// 0.0008 s.
     /// </summary>
     private float repeatRateMultiplier = 0.2f;
 
@@ -234,68 +234,74 @@ public class DifficultyUI : MonoBehaviour
     private System.Collections.IEnumerator RepeatInvokeLessHealth()
     {
         // While the button is held, the first repeat comes after initialDelay (0.5 s). After that
-        // there is one step per repeatRate wait until release clears the flag.
+        // there is one step per wait, each shorter than the last, until release clears the flag.
         yield return new WaitForSeconds(initialDelay);
+        float currentRepeatRate = repeatRate;
         while (isLessHealthButtonDown)
         {
             BtnLessHealth();
-            repeatRate *= repeatRateMultiplier;
-            yield return new WaitForSeconds(repeatRate);
+            currentRepeatRate *= repeatRateMultiplier;
+            yield return new WaitForSeconds(currentRepeatRate);
         }
     }
 
     private System.Collections.IEnumerator RepeatInvokeMoreHealth()
     {
         yield return new WaitForSeconds(initialDelay);
+        float currentRepeatRate = repeatRate;
         while (isMoreHealthButtonDown)
         {
             BtnMoreHealth();
-            repeatRate *= repeatRateMultiplier;
-            yield return new WaitForSeconds(repeatRate);
+            currentRepeatRate *= repeatRateMultiplier;
+            yield return new WaitForSeconds(currentRepeatRate);
         }
     }
 
     private System.Collections.IEnumerator RepeatInvokeLessDamage()
     {
         yield return new WaitForSeconds(initialDelay);
+        float currentRepeatRate = repeatRate;
         while (isLessDamageButtonDown)
         {
             BtnLessDamage();
-            repeatRate *= repeatRateMultiplier;
-            yield return new WaitForSeconds(repeatRate);
+            currentRepeatRate *= repeatRateMultiplier;
+            yield return new WaitForSeconds(currentRepeatRate);
         }
     }
 
     private System.Collections.IEnumerator RepeatInvokeMoreDamage()
     {
         yield return new WaitForSeconds(initialDelay);
+        float currentRepeatRate = repeatRate;
         while (isMoreDamageButtonDown)
         {
             BtnMoreDamage();
-            repeatRate *= repeatRateMultiplier;
-            yield return new WaitForSeconds(repeatRate);
+            currentRepeatRate *= repeatRateMultiplier;
+            yield return new WaitForSeconds(currentRepeatRate);
         }
     }
 
     private System.Collections.IEnumerator RepeatInvokeLessSpawnCap()
     {
         yield return new WaitForSeconds(initialDelay);
+        float currentRepeatRate = repeatRate;
         while (isLessSpawnCapButtonDown)
         {
             BtnLessSpanwCap();
-            repeatRate *= repeatRateMultiplier;
-            yield return new WaitForSeconds(repeatRate);
+            currentRepeatRate *= repeatRateMultiplier;
+            yield return new WaitForSeconds(currentRepeatRate);
         }
     }
 
     private System.Collections.IEnumerator RepeatInvokeMoreSpawnCap()
     {
         yield return new WaitForSeconds(initialDelay);
+        float currentRepeatRate = repeatRate;
         while (isMoreSpawnCapButtonDown)
         {
             BtnMoreSpanwCap();
-            repeatRate *= repeatRateMultiplier;
-            yield return new WaitForSeconds(repeatRate);
+            currentRepeatRate *= repeatRateMultiplier;
+            yield return new WaitForSeconds(currentRepeatRate);
         }
     }
 }

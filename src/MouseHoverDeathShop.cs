@@ -183,13 +183,13 @@ public class MouseHoverDeathShop : MonoBehaviour, IPointerEnterHandler, IPointer
     private IEnumerator RepeatInvokeMoreHealth()
     {
         yield return new WaitForSeconds(initialDelay);
+        float currentRepeatRate = repeatRate;
         while (isMoreHealthButtonDown)
         {
             BtnCliclk();
-            // repeatRate is never reset, so every later hold on this entry repeats faster: 0.08,
-            // 0.064, 0.0512 s.
-            repeatRate *= repeatRateMultiplier;
-            yield return new WaitForSeconds(repeatRate);
+            // Each hold starts from repeatRate and repeats faster: 0.08, 0.064, 0.0512 s.
+            currentRepeatRate *= repeatRateMultiplier;
+            yield return new WaitForSeconds(currentRepeatRate);
         }
     }
 

@@ -110,6 +110,9 @@ public class LobbyTests
         Assert.Equal(("+0", "+0", 3, 1, 2), (Play.Text("HealthValue"), Play.Text("DamageValue"), PlayerState.enemyHealth, PlayerState.enemyDamage, PlayerState.soulsPerKill));
         Play.Run("hold MoreDamage 0.7");
         Assert.True(PlayerState.enemyDamage > 3);
+        // A later hold, on any button, repeats as the first did.
+        Play.Run("hold MoreHealth 0.7");
+        Assert.Equal(PlayerState.enemyDamage - 1, PlayerState.enemyHealth - 3);
         Play.Run("click DifficultyBack");
         Assert.False(Play.Active("Difficulty"));
     }
