@@ -12,19 +12,22 @@ public class Music : MonoBehaviour
 
     /// <summary>
     /// Static, so the first instance persists across scene loads and later copies destroy
-    /// themselves.
+    /// themselves, handing their scene's slider to it.
     /// </summary>
     static private bool isMusicCreated = false;
+    static private Music createdMusic;
     private void Awake()
     {
         if (isMusicCreated == false)
         {
             DontDestroyOnLoad(this.transform.gameObject);
             isMusicCreated = true;
-            
+            createdMusic = this;
         }
         else
         {
+            createdMusic.volumeSlider = volumeSlider;
+            volumeSlider.onValueChanged.AddListener(createdMusic.ChangeVolume);
             Destroy(this.gameObject);
         }
     }
@@ -61,7 +64,7 @@ public class Music : MonoBehaviour
 
     private void OnDisable()
     {
-        volumeSlider.onValueChanged.RemoveAllListeners();
+        volumeSlider.onValueChanged.RemoveListener(ChangeVolume);
     }
 
     /// <summary>

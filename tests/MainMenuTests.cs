@@ -112,5 +112,8 @@ public class MainMenuTests
         Play.Run("click Continue", "key Escape", "click Leave", "wait 0.1");
         Assert.Single(Resources.FindObjectsOfTypeAll<Music>());
         Assert.True(music.isPlaying);
+        // The menu's new slider sets the music that went on playing.
+        Play.Run("click Settings", "slide Volume 0.2");
+        Assert.Equal(0.2f, music.volume);
     }
 }
