@@ -57,6 +57,7 @@ public class playerController : MonoBehaviour
     {
         move.Disable();
         fire.Disable();
+        fire.performed -= Fire;
     }
 
 
