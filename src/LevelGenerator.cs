@@ -247,8 +247,8 @@ public class LevelGenerator : MonoBehaviour
     {
         map[x, y] = 1;
         Vector3Int cellPosition = new Vector3Int(x, y, 0);
-        topTilesMap.SetTile(cellPosition, wallTile);
-        bottomTilesMap.SetTile(cellPosition, null);
+        bottomTilesMap.SetTile(cellPosition, wallTile);
+        topTilesMap.SetTile(cellPosition, null);
     }
 
 
