@@ -37,13 +37,15 @@ public class MainMenuManager : MonoBehaviour
         }
         // A missing key defaults to 1, which means fullscreen. True uses exclusive fullscreen and
         // false uses a maximized window.
-        Screen.fullScreen = PlayerPrefs.GetInt("fullscreen", 1) == 1 ? true : false;
-        if (Screen.fullScreen)
+        // Screen.fullScreen takes effect only at the end of the frame, so it is not read back.
+        bool isFullscreen = PlayerPrefs.GetInt("fullscreen", 1) == 1 ? true : false;
+        Screen.fullScreen = isFullscreen;
+        if (isFullscreen)
             Screen.fullScreenMode = FullScreenMode.ExclusiveFullScreen;
         else
             Screen.fullScreenMode = FullScreenMode.MaximizedWindow;
 
-        fullscreenToggle.isOn = Screen.fullScreen;
+        fullscreenToggle.isOn = isFullscreen;
 
         // A missing key defaults to full volume, 1.
         audioSlider.value = PlayerPrefs.GetFloat("audioVolume", 1f);
