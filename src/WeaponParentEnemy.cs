@@ -49,9 +49,9 @@ public class WeaponParentEnemy : MonoBehaviour
 
         if (startTimer)
         {
-            if (timeForEachAttack < 0)
+            if (time > 0)
             {
-                timeForEachAttack -= Time.deltaTime;
+                time -= Time.deltaTime;
                 return;
             }
             startTimer = false;
