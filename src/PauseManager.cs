@@ -50,8 +50,10 @@ public class PauseManager : MonoBehaviour
         }
 
         //Fullscreen
-        Screen.fullScreen = ((PlayerPrefs.GetInt("fullscreen", 1) == 1) ? true : false);
-        if (Screen.fullScreen)
+        // Screen.fullScreen takes effect only at the end of the frame, so it is not read back.
+        bool isFullscreen = ((PlayerPrefs.GetInt("fullscreen", 1) == 1) ? true : false);
+        Screen.fullScreen = isFullscreen;
+        if (isFullscreen)
         {
             Screen.fullScreenMode = FullScreenMode.ExclusiveFullScreen;
         }
@@ -59,7 +61,7 @@ public class PauseManager : MonoBehaviour
         {
             Screen.fullScreenMode = FullScreenMode.Windowed;
         }
-        fullscreenToggle.isOn = (Screen.fullScreen);
+        fullscreenToggle.isOn = (isFullscreen);
 
         //Ton
         audioSlider.value = PlayerPrefs.GetFloat("audioVolume", 1);
