@@ -95,7 +95,7 @@ public static class Program
 
     static void Wait(float seconds)
     {
-        for (float waited = 0; waited < seconds - 1e-4f && !Engine.QuitRequested; waited += 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60))
+        for (float waited = 0; waited < seconds - 1e-4f && !Engine.QuitRequested; waited += 1f / Engine.FrameRate)
         {
             if (aim.HasValue) Input.Aim(aim.Value);
             Engine.Frame();
@@ -124,7 +124,7 @@ public static class Program
             if (g.GetComponent<AudioSource>() is AudioSource source && source.isPlaying) text.AppendLine($"playing: {source.clip.name} at volume {source.volume}");
         }
         if (GameObject.Find("Player") is GameObject player) text.AppendLine($"Player: at {(Vector2)player.transform.position}, health {PlayerState.currentHealth} of {PlayerState.maxHealth}");
-        text.AppendLine($"screen: {Screen.fullScreenMode}, fullscreen {Screen.fullScreen}, frame rate {(Application.targetFrameRate > 0 ? Application.targetFrameRate : 60)}");
+        text.AppendLine($"screen: {Screen.fullScreenMode}, fullscreen {Screen.fullScreen}, frame rate {Engine.FrameRate}");
         return text.ToString();
     }
 

@@ -25,6 +25,8 @@ namespace UnityEngine
         public static readonly List<string> Log = new List<string>();
         public static string SceneName { get; private set; }
         public static bool QuitRequested { get; set; }
+        /// <summary>Frames a second: the target frame rate, or the default 60.</summary>
+        public static int FrameRate => Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
 
         internal static IEnumerable<GameObject> ActiveObjects() => objects.Where(g => g.activeInHierarchy).ToList();
         internal static List<T> ActiveComponents<T>() => ActiveObjects().SelectMany(g => g.components).OfType<T>().ToList();
@@ -238,7 +240,7 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
-            float length = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+            float length = 1f / FrameRate;
             Time.frameCount++;
             Time.realtime += length;
             Time.deltaTime = length * Time.timeScale;
