@@ -23,9 +23,9 @@ public class MouseHoverDeathShop : MonoBehaviour, IPointerEnterHandler, IPointer
     private float repeatRate = 0.1f; // Initial repeat rate
     private float repeatRateMultiplier = 0.8f;
 
-    private bool isMoreHealthButtonDown = false;
+    private bool isButtonDown = false;
 
-    Coroutine moreHealthCoroutine;
+    Coroutine repeatCoroutine;
 
     void Start()
     {
@@ -61,7 +61,7 @@ public class MouseHoverDeathShop : MonoBehaviour, IPointerEnterHandler, IPointer
                 break;
             case PowerUp.statChange.swordRadius:
                 numberUpgrade.text = "+" + PlayerState.swordRadius;
-                // Rounded because BtnCliclk parses this text with int.Parse. For example, a radius
+                // Rounded because BtnClick parses this text with int.Parse. For example, a radius
                 // of 0.5 gives 50000.
                 price.text = Mathf.Round(PlayerState.swordRadius * 100000).ToString();
                 break;
@@ -87,12 +87,12 @@ public class MouseHoverDeathShop : MonoBehaviour, IPointerEnterHandler, IPointer
     {
         if (eventData.button == PointerEventData.InputButton.Left)
         {
-            BtnCliclk();
+            BtnClick();
         }
 
     }
 
-    public void BtnCliclk()
+    public void BtnClick()
     {
         // Speed can no longer be bought once it reaches 10.
         if (powerUp.stat == PowerUp.statChange.speed && PlayerState.maxSpeed >= 10)
@@ -162,31 +162,31 @@ public class MouseHoverDeathShop : MonoBehaviour, IPointerEnterHandler, IPointer
     {
         // Pressing also starts the repeat, and releasing ends it. A full click still buys once
         // more through OnPointerClick.
-        if (!isMoreHealthButtonDown)
+        if (!isButtonDown)
         {
-            moreHealthCoroutine = StartCoroutine(RepeatInvokeMoreHealth());
-            isMoreHealthButtonDown = true;
+            repeatCoroutine = StartCoroutine(RepeatInvokeClick());
+            isButtonDown = true;
         }
 
     }
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (isMoreHealthButtonDown)
+        if (isButtonDown)
         {
-            if (moreHealthCoroutine != null) StopCoroutine(moreHealthCoroutine);
-            isMoreHealthButtonDown = false;
+            if (repeatCoroutine != null) StopCoroutine(repeatCoroutine);
+            isButtonDown = false;
 
         }
     }
 
-    private IEnumerator RepeatInvokeMoreHealth()
+    private IEnumerator RepeatInvokeClick()
     {
         yield return new WaitForSeconds(initialDelay);
         float currentRepeatRate = repeatRate;
-        while (isMoreHealthButtonDown)
+        while (isButtonDown)
         {
-            BtnCliclk();
+            BtnClick();
             // Each hold starts from repeatRate and repeats faster: 0.08, 0.064, 0.0512 s.
             currentRepeatRate *= repeatRateMultiplier;
             yield return new WaitForSeconds(currentRepeatRate);
