@@ -337,13 +337,13 @@ public class LevelGenerator : MonoBehaviour
         {
             randomTilePos = new Vector3Int(Random.Range(1, widthTemp - 1), Random.Range(1, heightTemp - 1), 0);
         }
-        while (IsSurroundedByFloor(map, randomTilePos));
+        while (IsNearWall(map, randomTilePos));
         return randomTilePos;
     }
 
     public bool IsInsideIsland(Vector3Int position)
     {
-        if (IsSurroundedByFloor(map, position))
+        if (IsNearWall(map, position))
             return true;
         return false;
     }
@@ -351,7 +351,7 @@ public class LevelGenerator : MonoBehaviour
     /// True when the cell or any of its eight neighbours is wall. The position must be at least one
     /// cell away from every edge.
     /// </summary>
-    private bool IsSurroundedByFloor(int[,] map, Vector3Int randomTilePos)
+    private bool IsNearWall(int[,] map, Vector3Int randomTilePos)
     {   
         return map[randomTilePos.x, randomTilePos.y] == 1 || map[randomTilePos.x + 1, randomTilePos.y] == 1 || map[randomTilePos.x - 1, randomTilePos.y] == 1 ||
                    map[randomTilePos.x, randomTilePos.y + 1] == 1 || map[randomTilePos.x, randomTilePos.y - 1] == 1 || map[randomTilePos.x + 1, randomTilePos.y + 1] == 1 || map[randomTilePos.x - 1, randomTilePos.y - 1] == 1 ||
