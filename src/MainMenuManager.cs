@@ -38,7 +38,7 @@ public class MainMenuManager : MonoBehaviour
         // A missing key defaults to 1, which means fullscreen. True uses exclusive fullscreen and
         // false uses a maximized window.
         // Screen.fullScreen takes effect only at the end of the frame, so it is not read back.
-        bool isFullscreen = PlayerPrefs.GetInt("fullscreen", 1) == 1 ? true : false;
+        bool isFullscreen = PlayerPrefs.GetInt("fullscreen", 1) == 1;
         Screen.fullScreen = isFullscreen;
         if (isFullscreen)
             Screen.fullScreenMode = FullScreenMode.ExclusiveFullScreen;

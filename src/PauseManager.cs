@@ -51,7 +51,7 @@ public class PauseManager : MonoBehaviour
 
         //Fullscreen
         // Screen.fullScreen takes effect only at the end of the frame, so it is not read back.
-        bool isFullscreen = ((PlayerPrefs.GetInt("fullscreen", 1) == 1) ? true : false);
+        bool isFullscreen = PlayerPrefs.GetInt("fullscreen", 1) == 1;
         Screen.fullScreen = isFullscreen;
         if (isFullscreen)
         {
@@ -61,7 +61,7 @@ public class PauseManager : MonoBehaviour
         {
             Screen.fullScreenMode = FullScreenMode.Windowed;
         }
-        fullscreenToggle.isOn = (isFullscreen);
+        fullscreenToggle.isOn = isFullscreen;
 
         //Ton
         audioSlider.value = PlayerPrefs.GetFloat("audioVolume", 1);
@@ -145,8 +145,7 @@ public class PauseManager : MonoBehaviour
         }
 
         Screen.fullScreen = isFullscreen;
-        int fullscreenInt = isFullscreen ? 1 : 0;
-        PlayerPrefs.SetInt("fullscreen", fullscreenInt);
+        PlayerPrefs.SetInt("fullscreen", isFullscreen ? 1 : 0);
     }
     //FPS
     public void ChangeFPS(int fps)
@@ -225,7 +224,7 @@ public class PauseManager : MonoBehaviour
         {
             txtRangePrice.text = (int.Parse(txtRangePrice.text) - 100000).ToString();
             txtSoulCoins.text = (int.Parse(txtSoulCoins.text) + int.Parse(txtRangePrice.text)).ToString();
-            txtRangeUpgradeCount.text = "+" + (PlayerState.swordRadius - (float)1);
+            txtRangeUpgradeCount.text = "+" + (PlayerState.swordRadius - 1);
             PlayerState.soulCoins = int.Parse(txtSoulCoins.text);
             PlayerState.swordRadius--;
             PlayerPrefs.SetInt("soulCoins", PlayerState.soulCoins);
