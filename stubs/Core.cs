@@ -90,8 +90,13 @@ namespace UnityEngine
     {
         public static int width => 1920;
         public static int height => 1080;
-        public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.ExclusiveFullScreen;
+        /// <summary>Read from the mode; a change picks borderless fullscreen or a window.</summary>
+        public static bool fullScreen
+        {
+            get => fullScreenMode == FullScreenMode.ExclusiveFullScreen || fullScreenMode == FullScreenMode.FullScreenWindow;
+            set { if (value != fullScreen) fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; }
+        }
     }
 
     /// <summary>Orthographic, 100 pixels a unit, the screen's centre at the camera.</summary>
